@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using Ixvera.IFace.Eii;
+using Ixvera.Proglibs.Dus;
+
+namespace Ixvera.Dvcprx.Dmms.Tray
+{
+	/// <summary>
+	/// Receives engine information updates and turns them into tray tasks; the LED, open and
+	/// separation members do nothing.
+	/// </summary>
+	class EiiClient : IFace.Eii.IEngineInformationClient
+	{
+		/// <summary>
+		/// Item suffixes this client handles; updates for any other suffix are ignored.
+		/// </summary>
+		HashSet<string> mEiItems = new HashSet<string> {"trayInformation", "paperAmount", "liftStatus", "drawerStatus", "detectedTrayType"};
+
+		internal EiiClient()
+        {
+        }
+
+		internal void Disconnect()
+		{
+		}
+		
+		internal void SetUndefinedLed(int id, bool value)
+		{
+		}
+		internal void SetInUseLed(int id, bool value)
+		{
+		}
+		internal void SetErrorLed(int id, bool value)
+		{
+		}
+		internal void OpenTray(int id)
+		{
+		}
+		internal void SetRequestedSeparationEnabled(int id)
+		{
+		}
+
+		public void Connected()
+		{
+		}
+
+        public void Disconnected()
+        {
+        }
+
+		public void EngineInformationUpdate(string item, List<int> values)
+		{
+			// Work runs on the active object so task list changes stay on one thread.
+			State.get.Activeobject.Schedule(() =>
+			{
+				// Splits at the last slash, so the tray name may itself contain slashes; an item
+				// with no slash makes Substring throw.
+				int lastSlash = item.LastIndexOf('/');
+				string trayMri = item.Substring(0, lastSlash);
+				string trayItem = item.Substring(lastSlash + 1);
+
+				if (!mEiItems.Contains(trayItem))
+				{
+					return;
+				}
+
+				if (!Convert.IsKnownTray(trayMri))
+				{
+					Dus.Trace1("Unknown tray mri in " + item);
+					return;
+				}
+
+				int id = Convert.MriToTrayId(trayMri);
+
+				switch (trayItem)
+				{
+					case "trayInformation":
+						// Value order is column size, presence, row size, used column size, local
+						// flag, separation flag; the task takes them in a different order.
+						Dus.Assert(values.Count == 6);
+						int trayColumnsize = values[0];
+						int trayPresence = values[1];
+						int trayRowSize = values[2];
+						int trayUsedColumnSize = values[3];
+						bool isLocalTray = values[4] != 0;
+						bool separationIsEnabled = values[5] != 0;
+						State.InnerData.Tasks.Add(new UpdateTrayInformationTask(id, trayRowSize, trayColumnsize, trayUsedColumnSize, trayPresence, separationIsEnabled, isLocalTray));
+						break;
+					case "paperAmount":
+						Dus.Assert(values.Count == 3);
+						int trayMediaType = values[0];
+						int trayCurrentAmount = values[1];
+						int trayMaximumAmount = values[2];
+						State.InnerData.Tasks.Add(new UpdateTrayAmountTask(id, trayMediaType, trayCurrentAmount, trayMaximumAmount));
+						break;
+					case "liftStatus":
+						Dus.Assert(values.Count == 1);
+						// Codes 3 and values above 6 are not mapped and throw on lookup; 2 and 6
+						// both give high.
+						var liftState = new Dictionary<int, IFace.Dmmi.TrayLiftState>
+						{
+							{ 0, IFace.Dmmi.TrayLiftState.TRAY_LIFT_LOW },
+							{ 1, IFace.Dmmi.TrayLiftState.TRAY_LIFT_MOVING },
+							{ 2, IFace.Dmmi.TrayLiftState.TRAY_LIFT_HIGH },
+							{ 4, IFace.Dmmi.TrayLiftState.TRAY_LIFT_MEDIUM },
+							{ 5, IFace.Dmmi.TrayLiftState.TRAY_LIFT_NOT_CONNECTED },
+							{ 6, IFace.Dmmi.TrayLiftState.TRAY_LIFT_HIGH }
+							}[values[0]];
+						State.InnerData.Tasks.Add(new UpdateTrayLiftTask(id, liftState));
+						break;
+					case "drawerStatus":
+						Dus.Assert(values.Count == 1);
+						var drawerState = new Dictionary<int, IFace.Dmmi.TrayDrawerState>
+						{
+							{ 0, IFace.Dmmi.TrayDrawerState.TRAY_DRAWER_UNDEFINED },
+							{ 1, IFace.Dmmi.TrayDrawerState.TRAY_DRAWER_OPEN },
+							{ 2, IFace.Dmmi.TrayDrawerState.TRAY_DRAWER_CLOSED }
+						}[values[0]];
+						State.InnerData.Tasks.Add(new UpdateTrayDrawerTask(id, drawerState));
+						break;
+					case "detectedTrayType":
+						{
+							Dus.Assert(values.Count == 1);
+
+							// A value of exactly 1 marks a duo tray; any other value clears it.
+							State.get.SystemConfigClient.SetDuoTray(trayMri, values[0] == 1);
+							break;
+						}
+				}
+			});
+		}
+
+		public void EngineStateUpdate(EngineState state)
+		{
+		}
+
+		public void ExecuteConfigureActions(IClientDoneNotification onDone)
+		{
+			State.get.Activeobject.Schedule(() =>
+			{
+				State.InnerData.Tasks.Add(new EngineConfigurationtask(onDone));
+			});
+		}
+
+		/// <summary>
+		/// Signals done at once, as there is nothing to undo.
+		/// </summary>
+		public void ExecuteUnconfigureActions(IClientDoneNotification onDone)
+		{
+			onDone.SignalDone();
+		}
+	}
+}
