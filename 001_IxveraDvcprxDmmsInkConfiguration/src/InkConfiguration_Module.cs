@@ -5,7 +5,7 @@ using Ixvera.IFace.AO;
 using Ixvera.IFace.Persisti;
 using Ixvera.IFace.Pri2;
 using Ixvera.IFace.Systemconfig;
-using Ixvera.Proglibs;
+using Dus = Ixvera.Proglibs.Dus;
 
 struct Defines
 {

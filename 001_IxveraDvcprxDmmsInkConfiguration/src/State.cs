@@ -1,6 +1,6 @@
 using System;
 using Ixvera.IFace.AO;
-using Ixvera.Proglibs;
+using Dus = Ixvera.Proglibs.Dus;
 
 namespace Ixvera.Dvcprx.Dmms.InkConfiguration
 {

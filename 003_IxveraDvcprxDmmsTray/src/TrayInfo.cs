@@ -223,8 +223,8 @@ namespace Ixvera.Dvcprx.Dmms.Tray
                 Tray.MediaId = null;
                 // The dimensions are swapped so width runs across the feed: for a short-edge feed,
                 // width is the media width; otherwise it is the length.
-                int width = Tray.Direction == FeedDirection.FD_SHORT_EDGE ? Tray.Media.Width : Tray.Media.Length;
-                int length = Tray.Direction == FeedDirection.FD_SHORT_EDGE ? Tray.Media.Length : Tray.Media.Width;
+                int width = Tray.Direction == FeedDirection.SHORT_EDGE_FEED ? Tray.Media.Width : Tray.Media.Length;
+                int length = Tray.Direction == FeedDirection.SHORT_EDGE_FEED ? Tray.Media.Length : Tray.Media.Width;
 
                 bool canFit = width >= Tray.SliderMinX && width <= Tray.SliderMaxX && length >= Tray.SliderMinZ
                               && length <= Tray.SliderMaxZ;

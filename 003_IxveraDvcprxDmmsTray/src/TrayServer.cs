@@ -94,8 +94,8 @@ namespace Ixvera.Dvcprx.Dmms.Tray
         {
             State.get.Activeobject.Schedule(() =>
             {
-                State.InnerData.Tasks.Add(new UpdateTrayDrawerTask(trayId, TrayDrawerState.Opened));
-                State.InnerData.Tasks.Add(new UpdateTrayLiftTask(trayId, TrayLiftState.Down));
+                State.InnerData.Tasks.Add(new UpdateTrayDrawerTask(trayId, TrayDrawerState.TRAY_DRAWER_OPEN));
+                State.InnerData.Tasks.Add(new UpdateTrayLiftTask(trayId, TrayLiftState.TRAY_LIFT_LOW));
 
                 // We don't have a real drawer sensor, so we'll close the drawer after a short delay
                 var endTimer = new Timer(5000);
@@ -109,8 +109,8 @@ namespace Ixvera.Dvcprx.Dmms.Tray
                         State.get.Activeobject.Schedule(() =>
                         {
                             timers.Remove(sender as Timer);
-                            State.InnerData.Tasks.Add(new UpdateTrayLiftTask(trayId, TrayLiftState.Up));
-                            State.InnerData.Tasks.Add(new UpdateTrayDrawerTask(trayId, TrayDrawerState.Closed));
+                            State.InnerData.Tasks.Add(new UpdateTrayLiftTask(trayId, TrayLiftState.TRAY_LIFT_HIGH));
+                            State.InnerData.Tasks.Add(new UpdateTrayDrawerTask(trayId, TrayDrawerState.TRAY_DRAWER_CLOSED));
                         });
                     };
                 endTimer.Start();

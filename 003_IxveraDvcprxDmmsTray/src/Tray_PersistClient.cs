@@ -6,6 +6,8 @@ using Ixvera.IFace.Dmmi;
 using Ixvera.IFace.Persisti;
 using Ixvera.IFace.Systemconfig;
 using PersistResource = Ixvera.IFace.Persisti.IResource;
+using IServerSession = Ixvera.IFace.Persisti.IServerSession;
+using ISystemConfigServerSession = Ixvera.IFace.Systemconfig.IServerSession;
 
 namespace Ixvera.Dvcprx.Dmms.Tray
 {
@@ -67,7 +69,7 @@ namespace Ixvera.Dvcprx.Dmms.Tray
             });
 
             bool found = false;
-            PersistResource input_list = mServerSession.GetResourceByPath("RES_PRINT_ENGINE/RES_LIST_INPUTS", ref found);
+            PersistResource input_list = mServerSession.GetResourceByPath("RES_PRINT_ENGINE/RES_LIST_INPUTS", out found);
             // Without the input list there is nothing to read, so this is treated as a hard
             // failure.
             Dus.Assert(found, "Could not find RES_LIST_INPUTS");

@@ -6,6 +6,7 @@ using Ixvera.IFace.Dmmi;
 using Ixvera.IFace.Systemconfig;
 using Ixvera.Proglibs.Dus;
 using Ixvera.IFace.Devicecontrol;
+using FeedDirection = Ixvera.IFace.Dmmi.FeedDirection;
 
 namespace Ixvera.Dvcprx.Dmms.Tray
 {
@@ -133,7 +134,7 @@ namespace Ixvera.Dvcprx.Dmms.Tray
                         ).Select(ti => ti.Value).ToList();
                     // A group is offered only if some tray in it has paper, a raised lift and a
                     // closed drawer; an open drawer removes the media from the mapping.
-                    if (trays.Any(ti => ti.Amount.FillPercentage > 0 && ti.Tray.LiftState == TrayLiftState.Up && ti.Tray.DrawerState == TrayDrawerState.Closed))
+                    if (trays.Any(ti => ti.Amount.FillPercentage > 0 && ti.Tray.LiftState == TrayLiftState.TRAY_LIFT_HIGH && ti.Tray.DrawerState == TrayDrawerState.TRAY_DRAWER_CLOSED))
                     {
                         mapping.Add(new QaMediaAssociation
                         {

@@ -1,5 +1,5 @@
 using System;
-using Ixvera.Proglibs.Dus;
+using Dus = Ixvera.Proglibs.Dus;
 
 namespace Ixvera.Dvcprx.Dmms.Tray
 {
@@ -31,7 +31,7 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 
         public override string ToString()
         {
-            return base.ToString() + ": [trayId=" + Convert.ToString(mTrayId) + "]";
+            return base.ToString() + ": [trayId=" + System.Convert.ToString(mTrayId) + "]";
         }
     }
 }

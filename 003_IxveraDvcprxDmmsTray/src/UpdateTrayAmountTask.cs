@@ -1,5 +1,5 @@
 using Ixvera.IFace.Dmmi;
-using Ixvera.Proglibs.Dus;
+using Dus = Ixvera.Proglibs.Dus;
 
 namespace Ixvera.Dvcprx.Dmms.Tray
 {

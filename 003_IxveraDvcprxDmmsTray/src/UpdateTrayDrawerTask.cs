@@ -1,4 +1,4 @@
-using Ixvera.Proglibs.Dus;
+using Dus = Ixvera.Proglibs.Dus;
 using Ixvera.IFace.Dmmi;
 
 namespace Ixvera.Dvcprx.Dmms.Tray

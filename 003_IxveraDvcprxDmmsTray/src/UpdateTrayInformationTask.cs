@@ -1,4 +1,4 @@
-using Ixvera.Proglibs.Dus;
+using Dus = Ixvera.Proglibs.Dus;
 
 namespace Ixvera.Dvcprx.Dmms.Tray
 {

@@ -1,6 +1,7 @@
 using log4net;
 using Ixvera.IFace.Dmmi;
 using System.Collections.Generic;
+using KeyValuePair = Ixvera.IFace.Dmmi.KeyValuePair;
 using System.Linq;
 
 namespace Ixvera.dvcprx.DmmiGenericServer

@@ -2,6 +2,7 @@ using Ixvera.IFace.Dmmi;
 using Ixvera.IFace.Dmmiscannererror;
 using Ixvera.IFace.Pri2;
 using System.Collections.Generic;
+using KeyValuePair = Ixvera.IFace.Dmmi.KeyValuePair;
 
 namespace Ixvera.Dvcprx.Dmms.ScannerError
 {
