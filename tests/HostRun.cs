@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Dmms.Tests
+{
+    /// <summary>Runs the host stand-in in-process on a fresh copy of the sample data.</summary>
+    class HostRun
+    {
+        internal readonly string DataDir = Path.Combine(Path.GetTempPath(), "dmms-" + Guid.NewGuid().ToString("N"));
+
+        internal HostRun()
+        {
+            Directory.CreateDirectory(DataDir);
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+                System.IO.File.Copy(file, Path.Combine(DataDir, Path.GetFileName(file)));
+        }
+
+        internal string File(string name) => Path.Combine(DataDir, name);
+
+        /// <summary>The host's output lines for the input lines; a wait holds the input open that long at its end.</summary>
+        internal string[] Run(string[] parts, string input = "", int waitSeconds = 0)
+        {
+            var output = new StringWriter();
+            DmmsHost.Host.Run(DataDir, parts.ToList(), new WaitingReader(input, waitSeconds), output);
+            return output.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        class WaitingReader : StringReader
+        {
+            readonly int mWaitSeconds;
+
+            internal WaitingReader(string input, int waitSeconds) : base(input) => mWaitSeconds = waitSeconds;
+
+            public override string ReadLine()
+            {
+                var line = base.ReadLine();
+                if (line == null)
+                    Thread.Sleep(TimeSpan.FromSeconds(mWaitSeconds));
+                return line;
+            }
+        }
+    }
+}
