@@ -6,8 +6,8 @@ using Ixvera.Proglibs.Dus;
 namespace Ixvera.Dvcprx.Dmms.Tray
 {
 	/// <summary>
-	/// Receives engine information updates and turns them into tray tasks; the LED, open and
-	/// separation members do nothing.
+	/// Receives engine information updates and turns them into tray tasks, and sends the tray LEDs
+	/// and the requested separation to the engine; OpenTray does nothing.
 	/// </summary>
 	class EiiClient : IFace.Eii.IEngineInformationClient
 	{
@@ -16,28 +16,45 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 		/// </summary>
 		HashSet<string> mEiItems = new HashSet<string> {"trayInformation", "paperAmount", "liftStatus", "drawerStatus", "detectedTrayType"};
 
+		private IEngineInformationInterface mEii;
+		private IEngineInformationServer mEiiServer;
+
 		internal EiiClient()
         {
+			mEii = EngineInformationInterfaceConnector.Connect();
+			mEiiServer = mEii.GetEngineInformationServer("DmmsTray");
+			mEiiServer.RegisterClient(this);
         }
 
 		internal void Disconnect()
 		{
+			mEiiServer = null;
+			mEii = null;
 		}
 		
 		internal void SetUndefinedLed(int id, bool value)
 		{
+			SetTrayItem(id, "undefinedLed", value ? 1 : 0);
 		}
 		internal void SetInUseLed(int id, bool value)
 		{
+			SetTrayItem(id, "inUseLed", value ? 1 : 0);
 		}
 		internal void SetErrorLed(int id, bool value)
 		{
+			SetTrayItem(id, "errorLed", value ? 1 : 0);
 		}
 		internal void OpenTray(int id)
 		{
 		}
 		internal void SetRequestedSeparationEnabled(int id)
 		{
+			SetTrayItem(id, "requestedSeparationEnabled", 1);
+		}
+
+		private void SetTrayItem(int id, string item, int value)
+		{
+			mEiiServer.SetInformatonItemValue(Convert.TrayIdToMri(id) + "/" + item, new List<int> { value });
 		}
 
 		public void Connected()
