@@ -99,6 +99,7 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 
                 // We don't have a real drawer sensor, so we'll close the drawer after a short delay
                 var endTimer = new Timer(5000);
+                endTimer.AutoReset = false;
                 // Keeps the timer referenced until it fires so it is not collected; the list is
                 // only touched from the active object thread.
                 timers.Add(endTimer);
