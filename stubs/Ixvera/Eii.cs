@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Ixvera.IFace.Eii
 {
-    public enum EngineState { Unknown }
+    public enum EngineState { }
 
     public interface IEngineInformationInterface
     {

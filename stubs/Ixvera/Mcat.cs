@@ -8,7 +8,7 @@ using System.Text.Json;
 
 namespace Ixvera.IFace.Mcat
 {
-    public enum SpecialMediaId { None }
+    public enum SpecialMediaId { }
 
     public interface IClientSession
     {

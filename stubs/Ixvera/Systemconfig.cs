@@ -8,7 +8,7 @@ using System.Text.Json.Serialization;
 
 namespace Ixvera.IFace.Systemconfig
 {
-    public enum ModuleType { MODULE_ENGINE, MODULE_FEEDER, MODULE_FINISHER }
+    public enum ModuleType { MODULE_ENGINE, MODULE_FEEDER }
 
     public interface ISystemConfig
     {
