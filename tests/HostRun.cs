@@ -22,7 +22,7 @@ namespace Dmms.Tests
 
         internal string File(string name) => Path.Combine(DataDir, name);
 
-        /// <summary>The host's output lines for the input lines; a wait holds the input open that long at its end.</summary>
+        /// <summary>The host's output lines for the input lines; a wait holds the input open that long at its end, a "wait N" line N seconds there.</summary>
         internal string[] Run(string[] parts, string input = "", int waitSeconds = 0)
         {
             var output = new StringWriter();
@@ -41,6 +41,11 @@ namespace Dmms.Tests
                 var line = base.ReadLine();
                 if (line == null)
                     Thread.Sleep(TimeSpan.FromSeconds(mWaitSeconds));
+                else if (line.StartsWith("wait "))
+                {
+                    Thread.Sleep(TimeSpan.FromSeconds(int.Parse(line.Substring(5))));
+                    return ReadLine();
+                }
                 return line;
             }
         }

@@ -10,19 +10,21 @@ namespace Dmms.Tests
         const string Part = TrayTests.Part;
         const string A4 = "Name=A4-plain MediaColor=white Description=plain Width=2100 Length=2970 Weight=80";
         const string A3 = "Name=A3-coated MediaColor=white Description=coated Width=2970 Length=4200 Weight=120";
+        const string Tabs = "Name=tabs Width=2100 Length=2970 Tab=True InsertType=PG_INSERT";
 
         [Fact]
         public void AssignedMediaIsPersistedAndLoadedByTheNextRun()
         {
             var host = new HostRun();
 
-            var lines = host.Run(new[] { Part }, "subscribe\nassign 2 sef " + A3 + "\n");
-            var nextLines = host.Run(new[] { Part }, "subscribe\nitem /printer/tray2/liftStatus 2\n");
+            var lines = host.Run(new[] { Part }, "subscribe\nassign 2 sef " + A3 + "\nassign 3 lef " + Tabs + "\n");
+            var nextLines = host.Run(new[] { Part }, "subscribe\nitem /printer/tray2/liftStatus 2\nlock lef " + Tabs + "\n");
 
             Assert.Contains("tray 2 assign=AS_ASSIGNED lift=TRAY_LIFT_NOT_CONNECTED drawer=TRAY_DRAWER_UNDEFINED inUse=False separation=True guides=10-4400x10-4400 media=A3-coated SHORT_EDGE_FEED modes=photo", lines);
             Assert.Contains("amount 2 fill=50 sheets=0 thickness=130", lines);
             Assert.Contains("engine DmmsTray /printer/tray2/undefinedLed = 0", lines);
             Assert.Contains("tray 2 assign=AS_ASSIGNED lift=TRAY_LIFT_HIGH drawer=TRAY_DRAWER_UNDEFINED inUse=False separation=True guides=10-4400x10-4400 media=A3-coated SHORT_EDGE_FEED modes=photo", nextLines);
+            Assert.Contains(nextLines, line => line.StartsWith("tray 3 ") && line.Contains("inUse=True"));
         }
 
         [Fact]
@@ -59,11 +61,11 @@ namespace Dmms.Tests
         }
 
         [Fact]
-        public void OpenTrayOpensAtOnceAndClosesAgainAfterFiveSeconds()
+        public void OpenTrayOpensAtOnceAndClosesAgainOnceAfterFiveSeconds()
         {
-            var lines = new HostRun().Run(new[] { Part }, "subscribe\nopen 2\n", waitSeconds: 6);
+            var lines = new HostRun().Run(new[] { Part }, "subscribe\nopen 2\nwait 7\nitem /printer/tray2/drawerStatus 1\n", waitSeconds: 6);
 
-            Assert.Equal(new[] { "TRAY_LIFT_NOT_CONNECTED TRAY_DRAWER_OPEN", "TRAY_LIFT_LOW TRAY_DRAWER_OPEN", "TRAY_LIFT_HIGH TRAY_DRAWER_OPEN", "TRAY_LIFT_HIGH TRAY_DRAWER_CLOSED" },
+            Assert.Equal(new[] { "TRAY_LIFT_NOT_CONNECTED TRAY_DRAWER_OPEN", "TRAY_LIFT_LOW TRAY_DRAWER_OPEN", "TRAY_LIFT_HIGH TRAY_DRAWER_OPEN", "TRAY_LIFT_HIGH TRAY_DRAWER_CLOSED", "TRAY_LIFT_HIGH TRAY_DRAWER_OPEN" },
                 lines.Where(line => line.StartsWith("tray 2 ")).Select(line => Regex.Match(line, "lift=(\\S+) drawer=(\\S+)").Result("$1 $2")));
         }
 

@@ -87,8 +87,8 @@ namespace Ixvera.Dvcprx.Dmms.Tray
             {
                 // SIMULATE_SR1
                 mTray.Amount.PaperThickness = DefaultThickness;
-                mTray.Amount.NumberOfSheets = 600 * percentage;
-                mStackHeight = 61200 * percentage;
+                mTray.Amount.NumberOfSheets = 600 * percentage / s_HundredPercent;
+                mStackHeight = 61200 * percentage / s_HundredPercent;
             }
         }
 

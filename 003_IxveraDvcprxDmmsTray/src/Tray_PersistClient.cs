@@ -67,6 +67,7 @@ namespace Ixvera.Dvcprx.Dmms.Tray
                 maxSheets.Add(tray.GetTrayNumber(), tray.GetMaxSheets());
                 Dus.Trace2(string.Format("Capacity for tray {0}: {1}", tray.GetTrayNumber(), tray.GetMaxSheets()));
             });
+            session.UnregisterClient();
 
             bool found = false;
             PersistResource input_list = mServerSession.GetResourceByPath("RES_PRINT_ENGINE/RES_LIST_INPUTS", out found);
