@@ -14,11 +14,12 @@ namespace Dmms.Tests
         }
 
         [Fact]
-        public void SpeedMissingFromTheTableIsNeitherPublishedNorDone()
+        public void SpeedMissingFromTheTableIsNotPublishedButDone()
         {
             var lines = new HostRun().Run(new[] { "005_EngineProductivity" }, "configure\n");
 
-            Assert.DoesNotContain(lines, line => line.Contains("DmmsEngineProductivity"));
+            Assert.DoesNotContain(lines, line => line.StartsWith("engine DmmsEngineProductivity"));
+            Assert.Contains("configured DmmsEngineProductivity", lines);
             Assert.DoesNotContain(lines, line => line.EndsWith("not confirmed"));
         }
     }

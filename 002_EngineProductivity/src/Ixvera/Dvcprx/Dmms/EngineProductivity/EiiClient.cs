@@ -21,6 +21,8 @@ namespace Ixvera.Dvcprx.Dmms.EngineProductivity {
 
         public void Disconnect()
         {
+            mEiiServer.UnregisterClient(this);
+            EngineInformationInterfaceConnector.Disconnect(mEii);
             mEiiServer = null;
             mEii = null;
         }
@@ -48,9 +50,14 @@ namespace Ixvera.Dvcprx.Dmms.EngineProductivity {
             State.get.Activeobject.Schedule(() =>
             {
 
-                // The indexer throws KeyNotFoundException for any licensed speed missing from the
-                // table, and onDone is then never signalled.
-                int engineProductivity = Convert.SpeedToProductivity[State.get.SystemConfigClient.getLicensedSpeed()];
+                // A licensed speed missing from the table publishes nothing, and onDone is still
+                // signalled.
+                int engineProductivity;
+                if (!Convert.SpeedToProductivity.TryGetValue(State.get.SystemConfigClient.getLicensedSpeed(), out engineProductivity))
+                {
+                    onDone.SignalDone();
+                    return;
+                }
                 Dus.Trace2("engineProductivity = " + engineProductivity);
 
                 List<int> List = new List<int>();

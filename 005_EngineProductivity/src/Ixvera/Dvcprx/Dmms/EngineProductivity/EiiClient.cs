@@ -22,6 +22,8 @@ namespace Ixvera.Dvcprx.Dmms.EngineProductivity
 
         public void Disconnect()
         {
+            mEiiServer.UnregisterClient(this);
+            EngineInformationInterfaceConnector.Disconnect(mEii);
             mEiiServer = null;
             mEii = null;
         }
@@ -55,9 +57,14 @@ namespace Ixvera.Dvcprx.Dmms.EngineProductivity
             State.get.Activeobject.Schedule(
                 () =>
                 {
-                    // A licensed speed that has no key in the table makes the indexer throw, so
-                    // SignalDone is never reached. Example: 300 ppm maps to 2.
-                    int ppm = Convert.SpeedToProductivity[State.get.SystemConfigClient.getLicensedSpeed()];
+                    // A licensed speed that has no key in the table publishes nothing, but the
+                    // configuration is still signalled done. Example: 300 ppm maps to 2.
+                    int ppm;
+                    if (!Convert.SpeedToProductivity.TryGetValue(State.get.SystemConfigClient.getLicensedSpeed(), out ppm))
+                    {
+                        onDone.SignalDone();
+                        return;
+                    }
 
                     Dus.Trace2("engineProductivity = " + ppm, Dus.DusGroup);
 
