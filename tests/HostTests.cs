@@ -24,6 +24,7 @@ namespace Dmms.Tests
 
             Assert.Contains("registered Dmmi DmmiServer", lines);
             Assert.DoesNotContain(lines, line => line.EndsWith("not confirmed"));
+            Assert.Empty(Ixvera.IFace.Eii.EngineInformationInterfaceConnector.Clients);
         }
     }
 }

@@ -28,6 +28,8 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 
 		internal void Disconnect()
 		{
+			mEiiServer.UnregisterClient(this);
+			EngineInformationInterfaceConnector.Disconnect(mEii);
 			mEiiServer = null;
 			mEii = null;
 		}

@@ -15,6 +15,7 @@ namespace Ixvera.IFace.Eii
     public interface IEngineInformationServer
     {
         void RegisterClient(IEngineInformationClient client);
+        void UnregisterClient(IEngineInformationClient client);
         void SetInformatonItemValue(string item, List<int> values);
     }
 
@@ -38,6 +39,10 @@ namespace Ixvera.IFace.Eii
 
         public static IEngineInformationInterface Connect() => new EngineInformationInterface();
 
+        public static void Disconnect(IEngineInformationInterface eii)
+        {
+        }
+
         class EngineInformationInterface : IEngineInformationInterface
         {
             public IEngineInformationServer GetEngineInformationServer(string name) => new EngineInformationServer(name);
@@ -53,6 +58,12 @@ namespace Ixvera.IFace.Eii
             {
                 lock (Clients)
                     Clients.Add(new KeyValuePair<string, IEngineInformationClient>(mName, client));
+            }
+
+            public void UnregisterClient(IEngineInformationClient client)
+            {
+                lock (Clients)
+                    Clients.Remove(new KeyValuePair<string, IEngineInformationClient>(mName, client));
             }
 
             public void SetInformatonItemValue(string item, List<int> values) => StandIn.Print("engine " + mName + " " + item + " = " + string.Join(",", values));

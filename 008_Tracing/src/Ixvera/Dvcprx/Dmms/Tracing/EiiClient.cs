@@ -49,6 +49,8 @@ namespace Ixvera.Dvcprx.Dmms.Tracing
 
         public void Disconnect()
         {
+            mEiiServer.UnregisterClient(this);
+            EngineInformationInterfaceConnector.Disconnect(mEii);
             mEiiServer = null;
             mEii = null;
         }
