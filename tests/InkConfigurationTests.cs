@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -33,6 +34,15 @@ namespace Dmms.Tests
 
             Assert.Contains(Part + " Connect not confirmed", lines);
             Assert.Equal("1", StoredInk(host));
+        }
+
+        [Fact]
+        public void PhaseThatThrowsFailsItsTask()
+        {
+            var module = new Ixvera.Dvcprx.Dmms.InkConfiguration.Module();
+            module.Init().Wait();
+
+            Assert.Throws<AggregateException>(() => module.Connect().Wait(TimeSpan.FromSeconds(3)));
         }
     }
 }

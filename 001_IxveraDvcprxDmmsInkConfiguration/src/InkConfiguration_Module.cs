@@ -27,7 +27,7 @@ namespace Ixvera.Dvcprx.Dmms.InkConfiguration
 
         /// <summary>
         /// Runs the action on the single scheduler so lifecycle steps never overlap. If the action
-        /// throws, SetResult is skipped and the returned task never completes.
+        /// throws, the returned task fails with its exception.
         /// </summary>
         private Task Schedule(Action action)
         {
@@ -35,8 +35,15 @@ namespace Ixvera.Dvcprx.Dmms.InkConfiguration
 
             mActiveObject.Schedule(() =>
             {
-                action();
-                tcs.SetResult(true);
+                try
+                {
+                    action();
+                    tcs.SetResult(true);
+                }
+                catch (Exception e)
+                {
+                    tcs.SetException(e);
+                }
             });
 
             return tcs.Task;
