@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Dmms.Tests
@@ -37,12 +38,12 @@ namespace Dmms.Tests
         }
 
         [Fact]
-        public void PhaseThatThrowsFailsItsTask()
+        public async Task PhaseThatThrowsFailsItsTask()
         {
             var module = new Ixvera.Dvcprx.Dmms.InkConfiguration.Module();
-            module.Init().Wait();
+            await module.Init();
 
-            Assert.Throws<AggregateException>(() => module.Connect().Wait(TimeSpan.FromSeconds(3)));
+            await Assert.ThrowsAsync<NullReferenceException>(() => module.Connect().WaitAsync(TimeSpan.FromSeconds(3)));
         }
     }
 }
