@@ -22,26 +22,24 @@ namespace Dmms.Tests
 
         internal string File(string name) => Path.Combine(DataDir, name);
 
-        /// <summary>The host's output lines for the input lines; a wait holds the input open that long at its end, a "wait N" line N seconds there.</summary>
-        internal string[] Run(string[] parts, string input = "", int waitSeconds = 0)
+        /// <summary>The host's output lines for the input lines; a "wait N" line holds the input N seconds there.</summary>
+        internal string[] Run(string[] parts, string input = "")
         {
             var output = new StringWriter();
-            DmmsHost.Host.Run(DataDir, parts.ToList(), new WaitingReader(input, waitSeconds), output);
+            DmmsHost.Host.Run(DataDir, parts.ToList(), new WaitingReader(input), output);
             return output.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
         }
 
         class WaitingReader : StringReader
         {
-            readonly int mWaitSeconds;
-
-            internal WaitingReader(string input, int waitSeconds) : base(input) => mWaitSeconds = waitSeconds;
+            internal WaitingReader(string input) : base(input)
+            {
+            }
 
             public override string ReadLine()
             {
                 var line = base.ReadLine();
-                if (line == null)
-                    Thread.Sleep(TimeSpan.FromSeconds(mWaitSeconds));
-                else if (line.StartsWith("wait "))
+                if (line != null && line.StartsWith("wait "))
                 {
                     Thread.Sleep(TimeSpan.FromSeconds(int.Parse(line.Substring(5))));
                     return ReadLine();

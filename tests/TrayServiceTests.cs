@@ -63,7 +63,7 @@ namespace Dmms.Tests
         [Fact]
         public void OpenTrayOpensAtOnceAndClosesAgainOnceAfterFiveSeconds()
         {
-            var lines = new HostRun().Run(new[] { Part }, "subscribe\nopen 2\nwait 7\nitem /printer/tray2/drawerStatus 1\n", waitSeconds: 6);
+            var lines = new HostRun().Run(new[] { Part }, "subscribe\nopen 2\nwait 7\nitem /printer/tray2/drawerStatus 1\nwait 6\n");
 
             Assert.Equal(new[] { "TRAY_LIFT_NOT_CONNECTED TRAY_DRAWER_OPEN", "TRAY_LIFT_LOW TRAY_DRAWER_OPEN", "TRAY_LIFT_HIGH TRAY_DRAWER_OPEN", "TRAY_LIFT_HIGH TRAY_DRAWER_CLOSED", "TRAY_LIFT_HIGH TRAY_DRAWER_OPEN" },
                 lines.Where(line => line.StartsWith("tray 2 ")).Select(line => Regex.Match(line, "lift=(\\S+) drawer=(\\S+)").Result("$1 $2")));
