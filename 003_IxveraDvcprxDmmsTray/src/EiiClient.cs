@@ -94,23 +94,23 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 				switch (trayItem)
 				{
 					case "trayInformation":
-						// Value order is column size, presence, row size, used column size, local
-						// flag, separation flag; the task takes them in a different order.
+						// Value order is min z, max z, min x, max x, sheet undefined flag,
+						// separation flag; the task takes them in a different order.
 						Dus.Assert(values.Count == 6);
-						int trayColumnsize = values[0];
-						int trayPresence = values[1];
-						int trayRowSize = values[2];
-						int trayUsedColumnSize = values[3];
-						bool isLocalTray = values[4] != 0;
-						bool separationIsEnabled = values[5] != 0;
-						State.InnerData.Tasks.Add(new UpdateTrayInformationTask(id, trayRowSize, trayColumnsize, trayUsedColumnSize, trayPresence, separationIsEnabled, isLocalTray));
+						int minz = values[0];
+						int maxz = values[1];
+						int minx = values[2];
+						int maxx = values[3];
+						bool sheetUndefined = values[4] != 0;
+						bool separationEnabled = values[5] != 0;
+						State.InnerData.Tasks.Add(new UpdateTrayInformationTask(id, minx, minz, maxx, maxz, separationEnabled, sheetUndefined));
 						break;
 					case "paperAmount":
 						Dus.Assert(values.Count == 3);
-						int trayMediaType = values[0];
-						int trayCurrentAmount = values[1];
-						int trayMaximumAmount = values[2];
-						State.InnerData.Tasks.Add(new UpdateTrayAmountTask(id, trayMediaType, trayCurrentAmount, trayMaximumAmount));
+						int percentage = values[0];
+						int separations = values[1];
+						int stackHeight = values[2];
+						State.InnerData.Tasks.Add(new UpdateTrayAmountTask(id, percentage, separations, stackHeight));
 						break;
 					case "liftStatus":
 						Dus.Assert(values.Count == 1);
