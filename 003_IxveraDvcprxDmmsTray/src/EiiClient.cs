@@ -157,7 +157,7 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 		{
 			State.get.Activeobject.Schedule(() =>
 			{
-				State.InnerData.Tasks.Add(new EngineConfigurationtask(onDone));
+				State.InnerData.Tasks.Add(new EngineConfigurationTask(onDone));
 			});
 		}
 

@@ -3,11 +3,11 @@ using Ixvera.IFace.Eii;
 
 namespace Ixvera.Dvcprx.Dmms.Tray
 {
-    internal class EngineConfigurationtask : ATask
+    internal class EngineConfigurationTask : ATask
     {
         IClientDoneNotification mOnDone;
 
-        public EngineConfigurationtask(IClientDoneNotification onDone)
+        public EngineConfigurationTask(IClientDoneNotification onDone)
         {
             mOnDone = onDone;
         }
