@@ -101,7 +101,7 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 		}
 
 		/// <summary>
-		/// Falls back to 102 when there is no match or no thickness is stored.
+		/// Falls back to the default thickness when there is no match or no thickness is stored.
 		/// </summary>
 		internal int GetThicknessFromCatalog(int trayId)
 		{
@@ -110,11 +110,11 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 			IFace.Mcat.Media media = null;
 
 			if (!iter.GetNextMedia(ref media))
-				return 102;
+				return PaperThicknessCalculator.DefaultThickness;
 			if (media == null)
-				return 102;
+				return PaperThicknessCalculator.DefaultThickness;
 			if (!media.Thickness.HasValue)
-				return 102;
+				return PaperThicknessCalculator.DefaultThickness;
 
 			return media.Thickness.Value;
 		}
