@@ -35,7 +35,6 @@ namespace Ixvera.Dvcprx.Dmms.Tray
 				// persist client first.
 				State.PersistClient = new PersistClient();
 				State.EiiClient = new EiiClient();
-				State.PersistClient = new PersistClient();
 				State.McatClient = new McatClient();
 				State.SystemConfigClient = new SystemConfigClient();
 				ConfirmConnect();

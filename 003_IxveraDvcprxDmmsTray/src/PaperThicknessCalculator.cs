@@ -69,7 +69,7 @@ namespace Ixvera.Dvcprx.Dmms.Tray
             // values.
             if (stackheight >= 0)
             {
-                int? newThickness = calculate((int) separations, (int) stackheight);
+                int? newThickness = calculate(separations, stackheight);
                 if (newThickness.HasValue && State.get.McatClient.MediaKnownInCatalog(mTray.Id))
                 {
                     // A new estimate is only shared with other trays holding the same media when

@@ -115,15 +115,15 @@ namespace Ixvera.Dvcprx.Dmms.Tray
         /// </summary>
         internal void Update_QA_Media_Mapping(bool initial = false)
         {
-            var inner = (Inner)get.inner.Value;
+            var inner = InnerData;
             if (inner.qaMediaMapping == null && !initial)
                 return;
 
             var mapping = new List<QaMediaAssociation>();
 
-            foreach (var TrayInfoData in InnerData.trayInfoData)
+            foreach (var entry in InnerData.trayInfoData)
             {
-                var tray = TrayInfoData.Value;
+                var tray = entry.Value;
                 // Groups trays by oriented media so each media appears once, listing every tray
                 // that holds it.
                 if (tray.HasAssignedMedia() && !mapping.Any(ma => ma.PrintedMedia == tray.GetOrientedMedia()))

@@ -220,7 +220,6 @@ namespace Ixvera.Dvcprx.Dmms.Tray
             }
             else
             {
-                Tray.MediaId = null;
                 // The dimensions are swapped so width runs across the feed: for a short-edge feed,
                 // width is the media width; otherwise it is the length.
                 int width = Tray.Direction == FeedDirection.SHORT_EDGE_FEED ? Tray.Media.Width : Tray.Media.Length;

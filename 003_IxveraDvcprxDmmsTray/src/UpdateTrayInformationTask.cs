@@ -36,12 +36,9 @@ namespace Ixvera.Dvcprx.Dmms.Tray
         {
             // The tray must be known before its info is fetched.
             Dus.Dus.Assert(State.get.IsTrayKnown(mTray), "");
-            TrayInfo tt = State.get.GetTrayInfo(mTray);
-            int minx = mMinx;
-            int maxx = mMaxx;
             // Arguments must follow UpdateInformation's order: min x, min z, max x, max z, then
             // the two flags.
-            tt.UpdateInformation(minx, mMinz, maxx, mMaxz, mSeparationEnabled, mSheetUndefined);
+            State.get.GetTrayInfo(mTray).UpdateInformation(mMinx, mMinz, mMaxx, mMaxz, mSeparationEnabled, mSheetUndefined);
             Done();
         }
 
