@@ -1,5 +1,4 @@
 using Pri2 = Ixvera.IFace.Pri2;
-using MyIF = Ixvera.IFace.Dmmiwaitinfo;
 
 namespace Ixvera.Dvcprx.Dmms.WaitInfo
 {

@@ -1,8 +1,8 @@
 using System;
 
 using Pri2 = Ixvera.IFace.Pri2;
-using MyName = Ixvera.IFace.Dmmiwaitinfo;
-using MyIF   = Ixvera.IFace.Dmmi;
+using Dmmiwaitinfo = Ixvera.IFace.Dmmiwaitinfo;
+using Dmmi = Ixvera.IFace.Dmmi;
 
 namespace Ixvera.Dvcprx.Dmms.WaitInfo
 {
@@ -11,28 +11,28 @@ namespace Ixvera.Dvcprx.Dmms.WaitInfo
     /// same instance back, so both roles share one object.
     /// </summary>
     class WaitInfoServer
-    : MyIF.IWaitInfoServer
-    , MyName.IServer
+    : Dmmi.IWaitInfoServer
+    , Dmmiwaitinfo.IServer
     {
         public void Register()
         {
-            MyName.ServerConnector.RegisterServer(this);
+            Dmmiwaitinfo.ServerConnector.RegisterServer(this);
         }
 
         public void Unregister()
         {
-            MyName.ServerConnector.UnregisterServer();
+            Dmmiwaitinfo.ServerConnector.UnregisterServer();
         }
 
         /// <summary>
         /// Subscriptions and wait changes are accepted and dropped: no client is stored, so none is
         /// ever notified.
         /// </summary>
-        public void Subscribe(String clientName, MyIF.IWaitInfoClient client)
+        public void Subscribe(String clientName, Dmmi.IWaitInfoClient client)
         {
         }
 
-        public void AddWait(string waitName, MyIF.WaitInfo waitInfo)
+        public void AddWait(string waitName, Dmmi.WaitInfo waitInfo)
         {
         }
 
@@ -40,7 +40,7 @@ namespace Ixvera.Dvcprx.Dmms.WaitInfo
         {
         }
 
-        public MyIF.IWaitInfoServer Get()
+        public Dmmi.IWaitInfoServer Get()
         {
             return this;
         }
