@@ -60,11 +60,11 @@ namespace Ixvera.Dvcprx.Dmms.EngineProductivity {
                 }
                 Dus.Trace2("engineProductivity = " + engineProductivity);
 
-                List<int> List = new List<int>();
-                List.Add(engineProductivity);
+                List<int> values = new List<int>();
+                values.Add(engineProductivity);
                 // The value is published as a one-element list because the information item takes
                 // a list of ints.
-                mEiiServer.SetInformatonItemValue("/printer/engineProductivity", List);
+                mEiiServer.SetInformatonItemValue("/printer/engineProductivity", values);
 
                 // Signalled only after the value is published, so configuration completes with the
                 // item already set.

@@ -59,21 +59,21 @@ namespace Ixvera.Dvcprx.Dmms.EngineProductivity
                 {
                     // A licensed speed that has no key in the table publishes nothing, but the
                     // configuration is still signalled done. Example: 300 ppm maps to 2.
-                    int ppm;
-                    if (!Convert.SpeedToProductivity.TryGetValue(State.get.SystemConfigClient.getLicensedSpeed(), out ppm))
+                    int engineProductivity;
+                    if (!Convert.SpeedToProductivity.TryGetValue(State.get.SystemConfigClient.getLicensedSpeed(), out engineProductivity))
                     {
                         onDone.SignalDone();
                         return;
                     }
 
-                    Dus.Trace2("engineProductivity = " + ppm, Dus.DusGroup);
+                    Dus.Trace2("engineProductivity = " + engineProductivity, Dus.DusGroup);
 
-                    List<int> ppms = new List<int>();
-                    ppms.Add(ppm);
+                    List<int> values = new List<int>();
+                    values.Add(engineProductivity);
 
                     // The item value is a list, so the single productivity level is wrapped in a
                     // one-element list.
-                    mEiiServer.SetInformatonItemValue("/printer/engineProductivity", ppms);
+                    mEiiServer.SetInformatonItemValue("/printer/engineProductivity", values);
 
                     onDone.SignalDone();
 
