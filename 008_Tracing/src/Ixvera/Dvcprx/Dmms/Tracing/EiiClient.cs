@@ -43,7 +43,7 @@ namespace Ixvera.Dvcprx.Dmms.Tracing
         {
             mEii = TestShims.Instance.Connect_Eii();
 
-            mEiiServer = mEii.GetEngineInformationServer("DmmsTracing");
+            mEiiServer = mEii.GetEngineInformationServer(Constants.sModuleName);
             mEiiServer.RegisterClient(this);
         }
 

@@ -22,7 +22,7 @@ namespace Ixvera.Dvcprx.Dmms.Tracing
         {
             mServer = TestShims.Instance.Connect_Logi();
 
-            mServerSession = mServer.RegisterClient("DmmsTracing");
+            mServerSession = mServer.RegisterClient(Constants.sModuleName);
             mServerSession.RegisterLoggingClient(new LogiLoggingClient(this));
         }
 
