@@ -40,7 +40,7 @@ namespace Ixvera.Dvcprx.Dmms.InkConfiguration
             // coming first.
             Dus.Assert(persistiConnection != null, "Can't read persist settings before connecting.");
 
-            string infraRegistryName =
+            string inkTypePath =
                 "RES_MODULAR_RESOURCE_MODEL/" +
                 "RES_LIST_RESOURCES/" +
                 "RES_RESOURCE[@ATTR_ID_STRING=printer]/" +
@@ -52,7 +52,7 @@ namespace Ixvera.Dvcprx.Dmms.InkConfiguration
 
             // The path picks the InkType item under the printer's machineConfiguration; found is
             // false when any step in the path is missing.
-            var configNode = persistiConnection.GetResourceByPath(infraRegistryName, out found);
+            var configNode = persistiConnection.GetResourceByPath(inkTypePath, out found);
             Dus.Assert(found, "Could not find inktype in config.xml");
 
             return configNode;

@@ -80,7 +80,7 @@ namespace Ixvera.Dvcprx.Dmms.InkConfiguration
 
             // Undefined and MO55 are rejected; since MO6 is always listed, this fails only if the
             // table changes.
-            Dus.Assert(inkType > InkType.MO55, $"Invalid ink type");
+            Dus.Assert(inkType > InkType.MO55, "Invalid ink type");
 
             Dus.Trace2($"Ink found: {inkType}");
             return inkType;
